@@ -2,13 +2,14 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Click and per-frame handlers are empty, so this component has no effect.
+/// A click reloads the level that is loaded; the per-frame handler is empty.
 /// </summary>
 public class LevelReset : MonoBehaviour, IPointerClickHandler
 {
 
     public void OnPointerClick(PointerEventData data)
     {
+        Application.LoadLevel(Application.loadedLevel);
     }
 
     void Update()

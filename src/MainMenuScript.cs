@@ -55,7 +55,7 @@ public class MainMenuScript : MonoBehaviour {
 	void Update () {
 		if (Input.GetKeyUp (KeyCode.Escape) && Application.platform == RuntimePlatform.Android) {
 			if (levelSelectionObj.activeInHierarchy) {
-				backButtonClicked(0);
+				backButtonClicked(2);
 			}else{
 				Application.Quit();
 			}
@@ -116,10 +116,10 @@ public class MainMenuScript : MonoBehaviour {
 	public void carButtonClicked(int carNum){
 
 
-		// Car 1 is always selectable. Coins must be strictly greater than the price, so a price of
-		// 500 with 500 coins is refused.
+		// Car 1 is always selectable. Coins that reach the price are enough, so a price of 500
+		// with 500 coins opens the unlock dialog.
 		if (carNum > 1 && !carsUnlockStatus[carNum - 1]) {
-			if(coinsCount>carsUnlockPrice[carNum - 1]){
+			if(coinsCount>=carsUnlockPrice[carNum - 1]){
 				carClickedNum=carNum;
 				unlockDialog.SetActive(true);
 			}else{
