@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts the example's host on empty PlayerPrefs with the statics reset, reading what it prints.
-public abstract class GameTest {
+public abstract class GameTest : IDisposable {
 	protected StringWriter output = new StringWriter();
 	protected string prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
@@ -19,6 +19,10 @@ public abstract class GameTest {
 		StaticVariables.comingBackToMainMenu = false;
 		Console.SetOut(output);
 		Host.Start(prefsPath);
+	}
+
+	public void Dispose(){
+		File.Delete(prefsPath);
 	}
 
 	protected void Run(params string[] commands){
