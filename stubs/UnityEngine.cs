@@ -95,7 +95,7 @@ namespace UnityEngine {
 		internal bool started;
 
 		public void StartCoroutine(IEnumerator routine){
-			Engine.Resume(new Engine.Coroutine { routine = routine, owner = this });
+			Engine.Resume(new Engine.Coroutine { routine = routine });
 		}
 
 		public static void print(object message){
@@ -370,7 +370,6 @@ namespace UnityEngine {
 
 		internal class Coroutine {
 			public IEnumerator routine;
-			public MonoBehaviour owner;
 			public float resumeTime;
 			public int resumeFrame;
 		}
