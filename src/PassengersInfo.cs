@@ -24,9 +24,9 @@ public class PassengersInfo : MonoBehaviour {
 		if (other.gameObject.tag.Equals ("PassengerOutCollider") && gameObject.GetComponent<PassengersInfo>().passengerComingOut) {
 
 			miscellanousScriptGameObject.GetComponent<MiscellaneousScripts>().parkingArray[StaticVariables.currentParkingNum].GetComponent<ParkingModules>().numPassengersCollided++;
-			gameObject.SetActive(false);
 			// The animation is reset to Idle so a reused passenger doesn't start mid-walk.
 			gameObject.GetComponent<Animation>().Play("Idle");
+			gameObject.SetActive(false);
 			
 			// The match must be exact; if the requested count was clamped to fewer passengers than
 			// numPassengersOut, this never fires.
@@ -44,8 +44,8 @@ public class PassengersInfo : MonoBehaviour {
 
 		if (other.gameObject.tag.Equals ("PassengerInCollider") && !gameObject.GetComponent<PassengersInfo>().passengerComingOut) {
 			miscellanousScriptGameObject.GetComponent<MiscellaneousScripts>().parkingArray[StaticVariables.currentParkingNum].GetComponent<ParkingModules>().numPassengersCollided++ ;
-			gameObject.SetActive(false);
 			gameObject.GetComponent<Animation>().Play("Idle");
+			gameObject.SetActive(false);
 
 			// Same exact match against numPassengersIn, so clamping has the same effect here.
 			if(miscellanousScriptGameObject.GetComponent<MiscellaneousScripts>().parkingArray[StaticVariables.currentParkingNum].GetComponent<ParkingModules>().numPassengersCollided==miscellanousScriptGameObject.GetComponent<MiscellaneousScripts>().parkingArray[StaticVariables.currentParkingNum].GetComponent<ParkingModules>().numPassengersIn){
