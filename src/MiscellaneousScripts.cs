@@ -214,17 +214,8 @@ public class MiscellaneousScripts : MonoBehaviour {
 		currentVehicleObject.GetComponent<Rigidbody>().isKinematic = false;
 		rccCanvas.GetComponent<RCC_Demo>().Spawn();
 
-		Vector3 vec;
-		vec = new Vector3();
-		Quaternion rot;
-		rot = new Quaternion();
-
-		vec = startingPostionsInLevels[StaticVariables.currentLevelNum - 1].transform.position;
-		rot = startingPostionsInLevels[StaticVariables.currentLevelNum - 1].transform.rotation;
-
-
-		currentVehicleObject.transform.position=vec;
-		currentVehicleObject.transform.rotation = rot;
+		currentVehicleObject.transform.position=startingPostionsInLevels[StaticVariables.currentLevelNum - 1].transform.position;
+		currentVehicleObject.transform.rotation = startingPostionsInLevels[StaticVariables.currentLevelNum - 1].transform.rotation;
 
 
 		gameCompletePlaneCollider.transform.position = gameCompleteColStartingPositionsInLevels[StaticVariables.currentLevelNum - 1].transform.position;
