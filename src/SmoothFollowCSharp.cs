@@ -1,12 +1,12 @@
 using UnityEngine;
 
+/// <summary>
+/// Camera follower that trails the target at a fixed distance and damped height, turning only
+/// around the world y-axis.
+/// </summary>
 [AddComponentMenu("Camera-Control/Smooth Follow CSharp")]
 public class SmoothFollowCSharp : MonoBehaviour
 {
-    /// <summary>
-    /// Camera follower that trails the target at a fixed distance and damped height, turning only
-    /// around the world y-axis.
-    /// </summary>
     public Transform target;
 	public float distance = 10.0f;
 	public float height = 5.0f;

@@ -2,11 +2,11 @@ using UnityEngine;
 
 namespace UnitySampleAssets.Vehicles.Car
 {
+    /// <summary>
+    /// The renderer shows only while RaceBrake is negative, so it updates every frame.
+    /// </summary>
     public class BrakeLight : MonoBehaviour
     {
-        /// <summary>
-        /// The renderer shows only while RaceBrake is negative, so it updates every frame.
-        /// </summary>
         public CarControlCSharp car;
 		void Update ()
 		{
